@@ -7,7 +7,7 @@ public class Analytics : MonoBehaviour
     public static Analytics instance;
     private string privateCode = "YOUR_DREAMLO_PRIVATE_CODE";
     private string publicCode = "YOUR_DREAMLO_PUBLIC_CODE";
-    private string webURL = "http://dreamlo.com/lb/";
+    public string webURL = "http://dreamlo.com/lb/";
     bool mins5;
     bool mins10;
 

@@ -100,7 +100,7 @@ public class SaveManager : MonoBehaviour
     {
         Save();
         Load();
-        TopUI.instance.SetValues();
+        SetProfileValues.instance.SetValues();
     }
 
     public void Reset()
