@@ -59,7 +59,7 @@ public class Analytics : MonoBehaviour
 
     IEnumerator UploadData(string s,int i)
     {
-        WWW www = new WWW(webURL + privateCode + "/add/" + WWW.EscapeURL(string.Empty + s + "/") + i);
+        WWW www = new WWW(webURL + privateCode + "/add/" + WWW.EscapeURL(string.Empty + s) + "/" + i);
         yield return www;
     }
 
@@ -68,6 +68,10 @@ public class Analytics : MonoBehaviour
         int i = 0;
         WWW www = new WWW(webURL + publicCode + "/pipe-get/" + s);
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            yield break;
+        }
         if (www.text == string.Empty)
         {
             i = 1;

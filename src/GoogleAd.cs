@@ -114,7 +114,7 @@ public class GoogleAd : MonoBehaviour
 
     private void InterstitialBasedAd_OnAdClosed(object sender, System.EventArgs e)
     {
-        interstitialBasedAd.Destroy();
+        ((InterstitialAd)sender).Destroy();
     }
 
     private void RewardBasedVideoAd_OnAdClosed(object sender, System.EventArgs e)

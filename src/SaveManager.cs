@@ -109,6 +109,8 @@ public class SaveManager : MonoBehaviour
         {
             PlayerPrefs.DeleteKey("system");
         }
+        Load();
+        SetProfileValues.instance.SetValues();
     }
 }
 

@@ -158,7 +158,7 @@ public class GameTests : IDisposable
 		Run("wait 0.1", "click AdManager.LifeAd", "click AdManager.ShowInterstitialAd");
 		Advertisement.loaded = false;
 		var interstitial = GoogleAd.instance.interstitialBasedAd;
-		Run("click AdManager.LifeAd", "click AdManager.ShowInterstitialAd");
+		Run("click AdManager.LifeAd", "click AdManager.ShowInterstitialAd", "wait 0.1");
 		Assert.Equal("Unity Ads: rewardedVideo shown\nUnity Ads: video shown\nAdMob: reward ad YOUR_ADMOB_REWARD_ANDROID_UNIT_ID shown\nAdMob: interstitial YOUR_ADMOB_INTERSTITIAL_ANDROID_UNIT_ID shown\n",
 			string.Concat(console.ToString().Split('\n').Where(l => l.Contains(" shown")).Select(l => l + "\n")));
 		Assert.NotSame(interstitial, GoogleAd.instance.interstitialBasedAd);

@@ -28,8 +28,8 @@ public class Dreamlo
 			while (true)
 			{
 				var context = listener.GetContext();
-				// The path is decoded before it is split, as the board's own server does: /lb/<code>/<verb>/<name>[/<score>]
-				string[] p = Uri.UnescapeDataString(context.Request.RawUrl).Split('/');
+				// The path is split, then each part decoded: /lb/<code>/<verb>/<name>[/<score>]
+				string[] p = Array.ConvertAll(context.Request.RawUrl.Split('/'), Uri.UnescapeDataString);
 				string answer = "";
 				if (p.Length == 6 && p[3] == "add" && int.TryParse(p[5], out int score))
 				{

@@ -1,5 +1,6 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api, AdMob), an ad service that can't be had here:
-// LoadAd loads an ad; Show reports it on the console, rewards (reward ad), closes, and unloads it.
+// LoadAd loads an ad; Show reports it on the console, rewards (reward ad), closes, and unloads it. The
+// player closes an interstitial on the next frame.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -55,7 +56,13 @@ namespace GoogleMobileAds.Api
 		{
 			Console.WriteLine("AdMob: interstitial " + unit + " shown");
 			loaded = false;
+			UnityEngine.Engine.routines.Add(new UnityEngine.Routine { body = Closed(), frame = UnityEngine.Engine.frame });
+		}
+
+		System.Collections.IEnumerator Closed()
+		{
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
+			yield break;
 		}
 
 		public void Destroy() { loaded = false; }
