@@ -1,6 +1,6 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api, AdMob), an ad service that can't be had here:
-// LoadAd loads an ad; Show reports it on the console, rewards (reward ad), closes, and unloads it. The
-// player closes an interstitial on the next frame.
+// LoadAd loads an ad; Show reports it on the console and unloads it. A reward ad rewards and closes at
+// once; the player closes an interstitial on the next frame.
 using System;
 
 namespace GoogleMobileAds.Api
