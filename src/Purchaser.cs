@@ -10,10 +10,6 @@ public class Purchaser : MonoBehaviour, IStoreListener
     private static IStoreController m_StoreController;          // The Unity Purchasing system.
     private static IExtensionProvider m_StoreExtensionProvider; // The store-specific Purchasing subsystems.
 
-    private static System.Action<bool> fy;
-
-
-
     // Product identifiers for all products capable of being purchased: 
     public static string kProductIDNCVip = "telrolix.speed.vip";
     public static string kProductIDNCRemoveAds = "telrolix.speed.removeads";
